@@ -1,0 +1,11 @@
+using System.Xml.Serialization;
+
+namespace MeetingBooster.Api
+{
+    public class JSObject
+    {
+        public JSObject()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MeetingBooster.Api
+{
+    public class JSSyncCalendarEntry : JSSyncObject
+    {
+        public JSCalendarEntry CalendarEntry { get; set; }
+    }
+}

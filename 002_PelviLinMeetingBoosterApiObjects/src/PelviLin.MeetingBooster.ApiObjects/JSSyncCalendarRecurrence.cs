@@ -1,0 +1,7 @@
+namespace MeetingBooster.Api
+{
+    public class JSSyncCalendarRecurrence : JSSyncObject
+    {
+        public JSRecurrencePattern Pattern { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MeetingBooster.Api
+{
+    public class JSSyncTask : JSSyncObject
+    {
+        public JSTask Task { get; set; }
+    }
+}

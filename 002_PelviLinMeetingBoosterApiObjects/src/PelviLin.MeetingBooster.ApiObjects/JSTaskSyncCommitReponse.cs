@@ -1,0 +1,7 @@
+namespace MeetingBooster.Api
+{
+    public class JSTaskSyncCommitReponse
+    {
+        public JSSyncCommitStatus Status { get; set; }
+    }
+}
