@@ -113,7 +113,7 @@ namespace MeetingBooster.Api
             bool eqDur = this.Duration == pattern.Duration;
             bool eqInst = EqualIntIgnoreNull(this.Instance, pattern.Instance);
 
-            bool interval = (this.Interval == pattern.Interval) || (this.Interval <= 1) && (pattern.Interval <= 1);
+            bool interval = (this.Interval == pattern.Interval) || (this.Interval.GetValueOrDefault() <= 1) && (pattern.Interval.GetValueOrDefault() <= 1);
 
             if (!eqStart)
                 return false;
