@@ -119,7 +119,7 @@ namespace ApiExample
                         continue;
 
                     Console.WriteLine(meeting.Title);
-                    var path = destfolder + "\\" + GetFileName(meeting);
+                    var path = Path.Combine(destfolder, GetFileName(meeting));
                     var timeZone = System.TimeZone.CurrentTimeZone.StandardName;
                     url = Url + string.Format("/api/v1/meetings/minutes?id={0}&timezone={1}", meeting.Id, timeZone);
                     OAuthSafe(() =>
@@ -186,7 +186,7 @@ namespace ApiExample
 
                 DateTime? lastModified = null;
 
-                var timestampfile = destinationFolder + "\\settings.txt";
+                var timestampfile = Path.Combine(destinationFolder, "settings.txt");
                 if (File.Exists(timestampfile))
                 {
                     var val = File.ReadAllText(timestampfile);
@@ -205,6 +205,7 @@ namespace ApiExample
                     }
 
                     GetMinutes(destinationFolder, lastModified);
+                    SaveTask();
                 } ;
 
                 File.WriteAllText(timestampfile, now.Ticks.ToString());
