@@ -61,6 +61,8 @@ namespace ApiExample.Tests
             Assert.NotEqual(hash, invitationHash);
             meeting.Title = "Budget 2";
             Assert.NotEqual(invitationHash, HashGenerator.HashFromObject(meeting));
+            Assert.NotEqual(HashGenerator.HashFromObject(new { Tags = new List<string> { "a" }, Days = new List<int> { 1 } }),
+                HashGenerator.HashFromObject(new { Tags = new List<string> { "b" }, Days = new List<int> { 1 } }));
 
             Assert.True(HashGenerator.HasProperties(typeof(JSMeeting), new[] { "Title", "Location" }));
             Assert.False(HashGenerator.HasProperties(typeof(JSMeeting), new[] { "Title", "ModifiedTime" }));
@@ -77,6 +79,12 @@ namespace ApiExample.Tests
             other.Exceptions[0].Duration = 90;
             Assert.False(pattern.IsEqual(other));
             Assert.True(pattern.IsEqual(other, false));
+            other = NewPattern();
+            other.EndDate = pattern.StartDate.AddMonths(1);
+            Assert.False(pattern.IsEqual(other));
+            other = NewPattern();
+            other.DayOfMonth = 15;
+            Assert.False(pattern.IsEqual(other));
         }
 
         [Fact]

@@ -58,9 +58,9 @@ namespace MeetingBooster.Api
                     //Check for IEnumerable
                     else if (propType.GetInterface("IEnumerable") != null)
                     {
-                        foreach (object entryobj in (value as IEnumerable<object>))
+                        foreach (object entryobj in (value as System.Collections.IEnumerable))
                         {
-                            string entryhash = HashFromObject(entryobj);
+                            string entryhash = (entryobj is ValueType || entryobj is string) ? HashFromString(entryobj.ToString()) : HashFromObject(entryobj);
                             combinedhash += entryhash;
                         }
                     }

@@ -105,11 +105,11 @@ namespace MeetingBooster.Api
         public virtual bool IsEqual(JSRecurrencePattern pattern, bool inclexceptions = true)
         {
             bool endDateInvolved = (EndDate.HasValue && EndDate.Equals(pattern.EndDate));
-            bool eqInvolved = endDateInvolved || EqualIntIgnoreNull(this.Occurences, pattern.Occurences);
+            bool eqInvolved = endDateInvolved || EqualIntIgnoreNull(this.Occurences, pattern.Occurences) && (this.Occurences.GetValueOrDefault() != 0 || EndDate.Equals(pattern.EndDate));
 
             bool eqStart = this.StartDate.Equals(pattern.StartDate) && eqInvolved;
 
-            bool eqRtype = this.RecurrenceType.Equals(pattern.RecurrenceType) && (this.DayOfWeekMask == pattern.DayOfWeekMask);
+            bool eqRtype = this.RecurrenceType.Equals(pattern.RecurrenceType) && (this.DayOfWeekMask == pattern.DayOfWeekMask) && EqualIntIgnoreNull(this.DayOfMonth, pattern.DayOfMonth);
             bool eqDur = this.Duration == pattern.Duration;
             bool eqInst = EqualIntIgnoreNull(this.Instance, pattern.Instance);
 
